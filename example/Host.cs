@@ -78,9 +78,7 @@ public static class Host
         Prey = new GameObject("Prey");
         Prey.transform.parent = Player.transform;
         Prey.AddComponent<Rigidbody>().isKinematic = true;
-        deathdrag carried = Prey.AddComponent<deathdrag>();
-        carried.Camel = Player;
-        carried.m = Player.transform;
+        Prey.AddComponent<deathdrag>().Camel = Player;
 
         Terrain = new GameObject("Terrain") { tag = "Terrain" };
 
@@ -115,7 +113,6 @@ public static class Host
         Game.MainCamera = new GameObject("MainCamera");
         Game.miniMap = new GameObject("miniMap");
         Game.Cfpp = new GameObject("Cfpp");
-        Game.Di = new GameObject("Di");
         Game.healthScriptP = new GameObject("HealthBar");
         Game.healthScriptP.AddComponent<HealthBarC>();
         Game.PanelPause = Panel("PanelPause");
@@ -160,14 +157,14 @@ public static class Host
                 Input.pressedButtons.Add(word[1]);
                 break;
             case "axis":
-                Input.axes[word[1]] = float.Parse(word[2], CultureInfo.InvariantCulture);
+                Input.axes[word[1]] = Number(word[2]);
                 break;
             case "set":
                 FieldInfo field = typeof(GameControll).GetField(word[1]);
                 field.SetValue(Game, Convert.ChangeType(word[2], field.FieldType, CultureInfo.InvariantCulture));
                 break;
             case "move":
-                Player.transform.position = new Vector3(float.Parse(word[1], CultureInfo.InvariantCulture), float.Parse(word[2], CultureInfo.InvariantCulture), float.Parse(word[3], CultureInfo.InvariantCulture));
+                Player.transform.position = new Vector3(Number(word[1]), Number(word[2]), Number(word[3]));
                 break;
             case "touch":
                 Animal.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
@@ -179,6 +176,11 @@ public static class Host
                 return "unknown command: " + line;
         }
         return State();
+    }
+
+    static float Number(string word)
+    {
+        return float.Parse(word, CultureInfo.InvariantCulture);
     }
 
     public static string State()
