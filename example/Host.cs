@@ -151,7 +151,7 @@ public static class Host
                 typeof(GameControll).GetMethod(word[1]).Invoke(Game, null);
                 break;
             case "key":
-                Input.heldKeys.Add(Enum.Parse<KeyCode>(word[1]));
+                Input.pressedKeys.Add(Enum.Parse<KeyCode>(word[1]));
                 break;
             case "button":
                 Input.pressedButtons.Add(word[1]);

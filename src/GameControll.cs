@@ -298,7 +298,7 @@ public class GameControll : MonoBehaviour
     {
 
 
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             PauseButton();
         }
@@ -332,11 +332,11 @@ public class GameControll : MonoBehaviour
                 Player_On.GetComponent<StatusC>().mana += 0.04f;
             }
         }
-        // The slow speed is restored only when sprint is off and mana is empty. Turning sprint off
-        // with mana left keeps the sprint speeds.
-        if (!RunAdd && Player_On.GetComponent<StatusC>().mana <= 0)
+        // The walking speeds are restored when sprint is off or mana is empty.
+        if (!RunAdd || Player_On.GetComponent<StatusC>().mana <= 0)
         {
             Player_On.GetComponent<CharacterMotorC>().movement.maxForwardSpeed = 10;
+            Player_On.GetComponent<CharacterMotorC>().movement.maxSidewaysSpeed = 10;
         }
         if (playanim)
         {

@@ -38,7 +38,8 @@ public class RigidActive : MonoBehaviour
 
     IEnumerator Wait_drag()
     {
-        draganimal = true;
+        // Clearing the flag at once lets Update start one drag for each entry.
+        draganimal = false;
         // The horizontal push follows the player's facing and the lift is fixed, so facing (0,0,1)
         // gives a force of (0,75,150).
         rd.AddForce(new Vector3(Player.transform.forward.x, 0.5f, Player.transform.forward.z) * 150f);

@@ -15,7 +15,6 @@ public class deathdrag : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        StartCoroutine(Wait());
         if(Camel.GetComponent<Animation>().IsPlaying("Attack Head"))
         {
             transform.GetComponent<Rigidbody>().isKinematic = false;

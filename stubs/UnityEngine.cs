@@ -43,7 +43,7 @@ namespace UnityEngine
                     behaviour.Resume();
                 }
             }
-            Input.heldKeys.Clear();
+            Input.pressedKeys.Clear();
             Input.pressedButtons.Clear();
         }
     }
@@ -413,16 +413,16 @@ namespace UnityEngine
         Escape
     }
 
-    // Answers what the host holds or pressed for the frame; keys and buttons last one frame.
+    // Answers what the host pressed for the frame; keys and buttons last one frame.
     public static class Input
     {
-        public static readonly HashSet<KeyCode> heldKeys = new HashSet<KeyCode>();
+        public static readonly HashSet<KeyCode> pressedKeys = new HashSet<KeyCode>();
         public static readonly HashSet<string> pressedButtons = new HashSet<string>();
         public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
-        public static bool GetKey(KeyCode key)
+        public static bool GetKeyDown(KeyCode key)
         {
-            return heldKeys.Contains(key);
+            return pressedKeys.Contains(key);
         }
 
         public static bool GetButtonDown(string buttonName)

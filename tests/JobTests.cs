@@ -142,6 +142,13 @@ public class JobTests
         Host.Do("button Jump");
         Frames(5);
         Assert.Equal(50.036f, status.mana, 4);
+        Assert.Equal(10f, movement.maxForwardSpeed);
+        Assert.Equal(10f, movement.maxSidewaysSpeed);
+        status.mana = 0.003f;
+        Host.Do("button Jump");
+        Host.Do("axis Vertical 1");
+        Frames(1);
+        Assert.Equal(10f, movement.maxForwardSpeed);
     }
 
     [Fact]
@@ -349,7 +356,9 @@ public class JobTests
         Frames(1);
         Assert.Equal("(150, 75, 0)", body.velocity.ToString());
         Assert.Equal(Host.Animal.GetComponent<RigidActive>().Point_1.position, GameObject.Find("Particle(Clone)").transform.position);
-        Frames(200);
+        Frames(10);
+        Assert.Equal("(150, 75, 0)", body.velocity.ToString());
+        Frames(190);
         Assert.Null(GameObject.Find("Particle(Clone)"));
     }
 
@@ -362,7 +371,10 @@ public class JobTests
         Host.Player.GetComponent<Animation>().Play("Attack Head");
         Frames(2);
         Assert.False(body.isKinematic);
-        Assert.Equal("(0, 0, 150)", body.velocity.ToString());
+        Assert.Equal("(0, 0, 100)", body.velocity.ToString());
+        Host.Player.GetComponent<Animation>().Stop("Attack Head");
+        Frames(1);
+        Assert.Equal("(0, 0, 100)", body.velocity.ToString());
         Host.Do("land");
         Assert.True(body.isKinematic);
         Assert.Null(Host.Prey.transform.parent);
