@@ -350,7 +350,7 @@ public class GameControll : MonoBehaviour
         // interval, 300 seconds or 120 for A8.
         if (interval > 0 && starttime)
         {
-            Timetxt.text = (convertToHHMMSS(interval)).ToString();
+            Timetxt.text = convertToHHMMSS(interval);
         }
         // Time-out fail. Resetting interval to 0 makes this branch run once, because the check is
         // strictly less than zero.
@@ -694,9 +694,8 @@ public class GameControll : MonoBehaviour
     {
        
 
-        int tempScore = PlayerPrefs.GetInt("TotalScore");
         // Rewarded-video bonus of 200 added straight to the saved total.
-        PlayerPrefs.SetInt("TotalScore", (tempScore + 200));
+        PlayerPrefs.SetInt("TotalScore", PlayerPrefs.GetInt("TotalScore") + 200);
         MenuScore.text = PlayerPrefs.GetInt("TotalScore").ToString();
     }
     public void ifVideoNotWatched()
