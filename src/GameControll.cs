@@ -81,8 +81,8 @@ public class GameControll : MonoBehaviour
 
     public bool AdsTrig;
     float interval = 300;
-    static int i;
-    int level;
+    static int okPresses;
+    int levelWon;
     public static int LevelScoreOnCollision = 0;
     float sec;
     void Start()
@@ -245,14 +245,14 @@ public class GameControll : MonoBehaviour
     {
         // The static counter survives scene reloads, so an interstitial shows on the 1st, 4th, 7th
         // and later presses of Ok in this session.
-        if (i % 3 == 0)
+        if (okPresses % 3 == 0)
         {
             ConsoliAds.Instance.ShowInterstitial(0);
-            i++;
+            okPresses++;
         }
         else
         {
-            i++;
+            okPresses++;
         }
       
         Play_ButtonClickSound();
@@ -394,10 +394,10 @@ public class GameControll : MonoBehaviour
         if (MadLevel.arguments == "A1")
         {
             CowleveL1.text = Cow_Count.ToString();
-            // level works as a one-shot latch. Each win check needs level == 0 and then sets it to
-            // 1, so Wait_Success starts only once. The counts must be exactly equal, so
+            // levelWon works as a one-shot latch. Each win check needs levelWon == 0 and then sets
+            // it to 1, so Wait_Success starts only once. The counts must be exactly equal, so
             // overshooting a target never completes the level.
-            if (Cow_Count == 1 && level == 0)
+            if (Cow_Count == 1 && levelWon == 0)
             {
                 // Slow motion as the win camera turns on. Wait_Success puts the scale back to 1 on
                 // its first step, in the same frame.
@@ -407,7 +407,7 @@ public class GameControll : MonoBehaviour
 
                 StartCoroutine("Wait_Success");
 
-                level = 1;
+                levelWon = 1;
 
 
             }
@@ -417,7 +417,7 @@ public class GameControll : MonoBehaviour
         {
             GoatLevel2.text = Goat_Count.ToString();
             FoxLevel2.text = Fox_Count.ToString();
-            if (Fox_Count == 2 && Goat_Count == 2 && level == 0)
+            if (Fox_Count == 2 && Goat_Count == 2 && levelWon == 0)
             {
                 Time.timeScale = 0.4f;
                 MainCamera.SetActive(true);
@@ -425,14 +425,14 @@ public class GameControll : MonoBehaviour
 
                 StartCoroutine("Wait_Success");
 
-                level = 1;
+                levelWon = 1;
             }
         }
 
         if (MadLevel.arguments == "A3")
         {
             HumanLevel3.text = Human_Count.ToString();
-            if (Human_Count == 3 && level == 0)
+            if (Human_Count == 3 && levelWon == 0)
             {
                 Time.timeScale = 0.4f;
                 MainCamera.SetActive(true);
@@ -440,7 +440,7 @@ public class GameControll : MonoBehaviour
 
                 StartCoroutine("Wait_Success");
 
-                level = 1;
+                levelWon = 1;
             }
         }
 
@@ -449,28 +449,28 @@ public class GameControll : MonoBehaviour
             BullLevel4.text = Buffallo_Count.ToString();
             HorseLevel4.text = Horse_Count.ToString();
             //Level  Complete if  last animal found
-            if (Buffallo_Count == 2 && Horse_Count == 2 && level == 0)
+            if (Buffallo_Count == 2 && Horse_Count == 2 && levelWon == 0)
             {
                 Time.timeScale = 0.4f;
                 MainCamera.SetActive(true);
                 playanim = false;
                 StartCoroutine("Wait_Success");
 
-                level = 1;
+                levelWon = 1;
             }
         }
         if (MadLevel.arguments == "A5")
         {
             GermanLevel5.text = GermanShepherd.ToString();
             Dachschundlevel5.text = Dachshund_Count.ToString();
-            if (GermanShepherd == 2 && Dachshund_Count == 2 && level == 0)
+            if (GermanShepherd == 2 && Dachshund_Count == 2 && levelWon == 0)
             {
                 Time.timeScale = 0.4f;
                 MainCamera.SetActive(true);
                 playanim = false;
                 StartCoroutine("Wait_Success");
 
-                level = 1;
+                levelWon = 1;
             }
         }
         if (MadLevel.arguments == "A6")
@@ -478,14 +478,14 @@ public class GameControll : MonoBehaviour
 
             WolfLevel6.text = Wolf_Count.ToString();
             PigLevel6.text = Pig_Count.ToString();
-            if (Wolf_Count == 2 && Pig_Count == 3 && level == 0)
+            if (Wolf_Count == 2 && Pig_Count == 3 && levelWon == 0)
             {
                 Time.timeScale = 0.4f;
                 MainCamera.SetActive(true);
                 playanim = false;
                 StartCoroutine("Wait_Success");
 
-                level = 1;
+                levelWon = 1;
             }
         }
 
@@ -494,14 +494,14 @@ public class GameControll : MonoBehaviour
 
             GoatLevel7.text = Goat_Count.ToString();
             SheepLevel7.text = Sheep_Count.ToString();
-            if (Goat_Count == 3 && Sheep_Count == 3 && level == 0)
+            if (Goat_Count == 3 && Sheep_Count == 3 && levelWon == 0)
             {
                 Time.timeScale = 0.4f;
                 MainCamera.SetActive(true);
                 playanim = false;
                 StartCoroutine("Wait_Success");
 
-                level = 1;
+                levelWon = 1;
             }
         }
         if (MadLevel.arguments == "A8")
@@ -510,14 +510,14 @@ public class GameControll : MonoBehaviour
             dist = Vector3.Distance(CamelMale.position, MateToFind.position);
             // Level A8 has no counters. It completes when the male camel gets within 10 units of
             // the mate.
-            if (dist < 10 && level == 0)
+            if (dist < 10 && levelWon == 0)
             {
                 Time.timeScale = 0.4f;
                 MainCamera.SetActive(true);
                 playanim = false;
                 StartCoroutine("Wait_Success");
 
-                level = 1;
+                levelWon = 1;
             }
         }
         if (MadLevel.arguments == "A9")
@@ -525,14 +525,14 @@ public class GameControll : MonoBehaviour
 
             CowLevel9.text = Cow_Count.ToString();
             BullLevel9.text = Bull_Count.ToString();
-            if (Cow_Count == 3 && Bull_Count == 3 && level == 0)
+            if (Cow_Count == 3 && Bull_Count == 3 && levelWon == 0)
             {
                 Time.timeScale = 0.4f;
                 MainCamera.SetActive(true);
                 playanim = false;
                 StartCoroutine("Wait_Success");
 
-                level = 1;
+                levelWon = 1;
             }
         }
         if (MadLevel.arguments == "A10")
@@ -540,14 +540,14 @@ public class GameControll : MonoBehaviour
 
             HorseLevel10.text = Horse_Count.ToString();
             WolfLevel10.text = Wolf_Count.ToString();
-            if (Horse_Count == 3 && Wolf_Count == 3 && level == 0)
+            if (Horse_Count == 3 && Wolf_Count == 3 && levelWon == 0)
             {
                 Time.timeScale = 0.4f;
                 MainCamera.SetActive(true);
                 playanim = false;
                 StartCoroutine("Wait_Success");
 
-                level = 1;
+                levelWon = 1;
             }
         }
     }

@@ -78,7 +78,7 @@ public class JobTests
     public void OkStartsTheCountdownWithAnInterstitialOnEveryThirdPress()
     {
         GameControll game = Level("Level 1");
-        typeof(GameControll).GetField("i", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+        typeof(GameControll).GetField("okPresses", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
         bool[] asked = Enumerable.Range(0, 7).Select(press =>
         {
             int before = ConsoliAds.Instance.interstitials.Count;
