@@ -16,14 +16,14 @@ public class RigidActive : MonoBehaviour
 
     public AudioClip Sound_Play;
 
-    AudioSource pl;
+    AudioSource audioSource;
 
     GameObject Player;
 
     void Start()
     {
         rd = GetComponent<Rigidbody>();
-        pl = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
         Player = GameObject.FindGameObjectWithTag("Player");
     }
 
