@@ -607,7 +607,7 @@ public class GameControll : MonoBehaviour
     }
 
 
-    IEnumerator Wait_FialWind()
+    IEnumerator Wait_FailWind()
     {
         Time.timeScale = .5f;
 
