@@ -620,8 +620,8 @@ public class GameControll : MonoBehaviour
     public void PauseButton()
     {
         Play_ButtonClickSound();
-        // Pause opens only when no other panel is showing. This also blocks Escape during the
-        // first 3 seconds, before the start canvas appears.
+        // Pause opens only when no other panel is showing. This also blocks Escape while the
+        // start canvas waits for Ok.
         if (!SuccessWind.enabled && !FailWind.enabled && !PauseWind.enabled && !StartCanvas.enabled)
         {
             PanelPause.GetComponent<Animator>().Play("Right");
