@@ -1,5 +1,5 @@
-// One test a job of the game, through the scene that the start (example/) builds, then the rules those
-// jobs rest on. The engine's state is static, so these tests stay in one class and run one at a time.
+// Tests of what the game does, through the scene that the start (example/) builds, then the rules
+// it rests on. The engine's state is static, so these tests stay in one class and run one at a time.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class JobTests
+public class GameTests
 {
     static GameControll Level(string levelName)
     {
